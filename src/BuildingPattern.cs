@@ -1,0 +1,7 @@
+using UnityEngine;
+
+[CreateAssetMenu]
+public class BuildingPattern : ScriptableObject {
+    public float distanceFromLastZ;
+    public GameObject type;
+}
