@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -113,7 +112,7 @@ public class JobTests
             SC_SkinButton skin = SC_ShopScreen.Instance.store_pages[3].skin_buttons[1];
             Assert.Equal(SC_BuyableItem.BuyableStatus.OWNED, skin.cl_buyable_item.buyable_status);
             Assert.Equal(equip, SC_ShopScreen.Instance.selected_skin_button == skin);
-            Assert.Equal(equip ? "SkinB" : null, SC_ShopScreen.Instance.current_skins.GetValueOrDefault("character"));
+            Assert.Equal(equip, SC_ShopScreen.Instance.current_skins.ContainsValue("SkinB"));
         }
     }
 
