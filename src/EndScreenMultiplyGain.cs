@@ -26,7 +26,10 @@ public class EndScreenMultiplyGain : MonoBehaviour
 
  public void videoCallBack(string code)
     {
-        watchedVideo = true;
-        MultiplyCoinEarn.instance.OnClickMultiply();
+        if (code == "1")
+        {
+            watchedVideo = true;
+            MultiplyCoinEarn.instance.OnClickMultiply();
+        }
    }
 }

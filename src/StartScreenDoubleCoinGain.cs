@@ -23,6 +23,9 @@ public class StartScreenDoubleCoinGain : MonoBehaviour
 
    public void videoCallBack(string code)
     {
-       Success();
+       if (code == "1")
+       {
+           Success();
+       }
     }
 }

@@ -268,7 +268,10 @@ public class WheelOfFortuneManager : MonoBehaviour
 
     public void videoCallBack(string code)
     {
-        Success();
+        if (code == "1")
+        {
+            Success();
+        }
     }
 
     private IEnumerator Spin(int degreesToRotate)

@@ -1,4 +1,4 @@
-// Stand-in for the game's Android activity behind Unity's AndroidJavaClass: showVideo plays no video and sends videoCallBack with videoResult ("1" watched to the end, "0" closed early) to the object it names.
+// Stand-in for the game's Android activity: showVideo plays no video and sends videoCallBack with videoResult ("1" watched, "0" closed early) to the object it names.
 namespace UnityEngine
 {
     public class AndroidJavaObject

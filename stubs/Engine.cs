@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine and its UI, not Unity: only what src/ and example/ call. Engine runs the scene's messages, frames and coroutines.
+// Stand-in for the Unity engine and its UI: only what src/ and example/ call. Engine runs the scene's messages, frames and coroutines.
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;

@@ -10,7 +10,6 @@ public class JobTests
     public JobTests()
     {
         AndroidJavaObject.videoResult = "1";
-        SC_SaveManager.saveContainer.b_gdpr_accepted = false;
         Program.Build();
     }
 
@@ -67,7 +66,9 @@ public class JobTests
     public void StartScreenVideoDoublesLaterCoins()
     {
         UnityEngine.Random.InitState(1);
-        Run("tap DoubleCoin", "wait 0.1", "tap Spin", "wait 3.5");
+        Run("ad 0", "tap DoubleCoin", "wait 0.1");
+        Assert.True(Shown("DoubleCoin"));
+        Run("ad 1", "tap DoubleCoin", "tap Spin", "wait 3.5");
         Assert.False(Shown("DoubleCoin"));
         Assert.Equal(200, GameManager.Instance.coins);
     }
@@ -76,7 +77,9 @@ public class JobTests
     public void EndScreenVideoMultipliesLevelCoins()
     {
         UnityEngine.Random.InitState(1);
-        Run("tap Spin", "wait 3.5", "tap Multiply");
+        Run("tap Spin", "wait 3.5", "ad 0", "tap Multiply");
+        Assert.True(Shown("Multiply"));
+        Run("ad 1", "tap Multiply");
         Assert.Equal(300, GameManager.Instance.coins);
         Assert.False(Shown("Multiply"));
     }
@@ -94,7 +97,9 @@ public class JobTests
             int won = Array.FindIndex(masks, m => m.activeSelf);
             Assert.Equal(new[] { 100, 50, 50, 0 }[won], GameManager.Instance.coins);
             Assert.Equal(won == 3, Shown("NewSkin"));
-            Run("tap Keep", "tap SpinAgain", "wait 3.5", "tap Keep", "wait 2");
+            Run("tap Keep", "ad 0", "tap SpinAgain");
+            Assert.True(Shown("SpinAgain"));
+            Run("ad 1", "tap SpinAgain", "wait 3.5", "tap Keep", "wait 2");
             Assert.Equal(2, masks.Count(m => m.activeSelf));
             Assert.False(Shown("Wheel"));
             Assert.True(Shown("DailyReward"));
