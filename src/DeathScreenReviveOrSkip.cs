@@ -77,7 +77,7 @@ public class DeathScreenReviveOrSkip : MonoBehaviour
 
     IEnumerator Timer()
     {
-        currentTimerValue = (float)maxTimerValue;
+        currentTimerValue = maxTimerValue;
         while (currentTimerValue > 0f)
         {
             currentTimerValue -= Time.unscaledDeltaTime;
@@ -86,7 +86,7 @@ public class DeathScreenReviveOrSkip : MonoBehaviour
             }
 
             timerText.text = Mathf.RoundToInt(currentTimerValue) + "秒";
-            timerImage.fillAmount = (float)currentTimerValue / (float)maxTimerValue;
+            timerImage.fillAmount = currentTimerValue / maxTimerValue;
 
             yield return null;
         }
