@@ -278,10 +278,9 @@ public class WheelOfFortuneManager : MonoBehaviour
     {
         SC_SoundManager.PlaySoundEffect("wheel", 1.0f);
         float startTime = Time.timeSinceLevelLoad;
-        float totalSpinDuration = spinDuration;
         float startAngleZ = angles.z;
-        while (Time.timeSinceLevelLoad <= startTime + totalSpinDuration) {
-            angles.z = Mathf.Lerp(startAngleZ, 360 * numberTurnBeforeStop + degreesToRotate, animCurve.Evaluate((Time.timeSinceLevelLoad - startTime) / totalSpinDuration));
+        while (Time.timeSinceLevelLoad <= startTime + spinDuration) {
+            angles.z = Mathf.Lerp(startAngleZ, 360 * numberTurnBeforeStop + degreesToRotate, animCurve.Evaluate((Time.timeSinceLevelLoad - startTime) / spinDuration));
             Spinner.transform.localEulerAngles = angles;
             yield return null;
         }
